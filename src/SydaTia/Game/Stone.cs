@@ -45,7 +45,7 @@ namespace SydaTia.Game
                     // count.
                     Sqlit2Small(2);
                     DataClassHandler<PlayerInfo>.data.AddExp();
-                    DataClassHandler<PlayerInfo>.data.AddDestoryCount();
+                    DataClassHandler<PlayerInfo>.data.AddDestoryCount(1);
                     EffectControl.S.PlayBallShow(transform.position);
                     break;
                 default:

@@ -1,0 +1,225 @@
+// Stand-in for Unity's 2D physics (not rebuilt): the least that lets the scripts run. Dynamic
+// bodies fall, rest on static boxes (and ride a surface effector), and every pair of colliders
+// that starts to overlap, one of them on a dynamic body, is told so once.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Physics2D
+    {
+        internal const float FixedStep = 0.02f;
+
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+
+        static HashSet<long> s_Contacts = new HashSet<long>();
+
+        struct Shape
+        {
+            public Collider2D collider;
+            public Rigidbody2D body;
+            public Vector3 center;
+            public float radius;
+            public float halfX;
+            public float halfY;
+        }
+
+        internal static void Step()
+        {
+            List<Shape> shapes = new List<Shape>();
+            List<Shape> moving = new List<Shape>();
+            foreach (Component c in Scene.s_Components.ToArray())
+            {
+                Collider2D collider = c as Collider2D;
+                if (collider == null || collider.m_Destroyed || !collider.enabled || !collider.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                Rigidbody2D body = collider.attachedRigidbody;
+                if (body != null && !body.isKinematic)
+                {
+                    Transform t = body.transform;
+                    body.velocity = new Vector2(body.velocity.x + gravity.x * FixedStep, body.velocity.y + gravity.y * FixedStep);
+                    t.position = t.position + new Vector3(body.velocity.x, body.velocity.y, 0) * FixedStep;
+                }
+                Shape shape = MakeShape(collider, body);
+                shapes.Add(shape);
+                if (body != null && !body.isKinematic)
+                {
+                    moving.Add(shape);
+                }
+            }
+
+            for (int i = 0; i < moving.Count; i++)
+            {
+                Shape m = moving[i];
+                foreach (Shape s in shapes)
+                {
+                    BoxCollider2D box = s.collider as BoxCollider2D;
+                    if (s.body == null && box != null && !box.isTrigger && !m.collider.isTrigger && Overlaps(m, s) && m.center.y >= s.center.y)
+                    {
+                        float top = s.center.y + s.halfY + (m.radius > 0 ? m.radius : m.halfY);
+                        Transform t = m.body.transform;
+                        t.position = t.position + new Vector3(0, top - m.center.y, 0);
+                        float vx = m.body.velocity.x;
+                        SurfaceEffector2D effector = box.GetComponent<SurfaceEffector2D>();
+                        if (effector != null && effector.enabled)
+                        {
+                            vx = effector.speed;
+                        }
+                        m.body.velocity = new Vector2(vx, Math.Max(0, m.body.velocity.y));
+                        moving[i] = m = MakeShape(m.collider, m.body);
+                    }
+                }
+            }
+
+            HashSet<long> contacts = new HashSet<long>();
+            List<Collider2D[]> entered = new List<Collider2D[]>();
+            HashSet<Collider2D> movingSet = new HashSet<Collider2D>();
+            foreach (Shape m in moving)
+            {
+                movingSet.Add(m.collider);
+            }
+            foreach (Shape m in moving)
+            {
+                foreach (Shape s in shapes)
+                {
+                    if (s.collider == m.collider || (s.body == m.body && m.body != null))
+                    {
+                        continue;
+                    }
+                    if (movingSet.Contains(s.collider) && s.collider.GetInstanceID() < m.collider.GetInstanceID())
+                    {
+                        continue;
+                    }
+                    if (!Overlaps(m, s))
+                    {
+                        continue;
+                    }
+                    long key = ((long)Math.Min(m.collider.GetInstanceID(), s.collider.GetInstanceID()) << 32) | (uint)Math.Max(m.collider.GetInstanceID(), s.collider.GetInstanceID());
+                    contacts.Add(key);
+                    if (!s_Contacts.Contains(key))
+                    {
+                        entered.Add(new Collider2D[] { m.collider, s.collider });
+                    }
+                }
+            }
+            s_Contacts = contacts;
+
+            foreach (Collider2D[] pair in entered)
+            {
+                Tell(pair[0], pair[1]);
+                Tell(pair[1], pair[0]);
+            }
+        }
+
+        static void Tell(Collider2D self, Collider2D other)
+        {
+            if (self.m_Destroyed || !self.gameObject.activeInHierarchy || other.m_Destroyed || !other.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            if (self.isTrigger || other.isTrigger)
+            {
+                Player.SendMessage(self.gameObject, "OnTriggerEnter2D", other);
+            }
+            else
+            {
+                Player.SendMessage(self.gameObject, "OnCollisionEnter2D", new Collision2D { collider = other });
+            }
+        }
+
+        static Shape MakeShape(Collider2D collider, Rigidbody2D body)
+        {
+            Transform t = collider.transform;
+            Vector3 scale = t.lossyScale;
+            Shape shape = new Shape { collider = collider, body = body, center = t.position };
+            CircleCollider2D circle = collider as CircleCollider2D;
+            if (circle != null)
+            {
+                shape.radius = circle.radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
+            }
+            else
+            {
+                BoxCollider2D box = (BoxCollider2D)collider;
+                shape.halfX = box.size.x * Math.Abs(scale.x) / 2;
+                shape.halfY = box.size.y * Math.Abs(scale.y) / 2;
+            }
+            return shape;
+        }
+
+        static bool Overlaps(Shape a, Shape b)
+        {
+            const float touch = 0.001f;
+            if (a.radius > 0 && b.radius > 0)
+            {
+                float dx = a.center.x - b.center.x;
+                float dy = a.center.y - b.center.y;
+                float r = a.radius + b.radius + touch;
+                return dx * dx + dy * dy <= r * r;
+            }
+            if (a.radius > 0 || b.radius > 0)
+            {
+                Shape circle = a.radius > 0 ? a : b;
+                Shape box = a.radius > 0 ? b : a;
+                float nx = Math.Max(box.center.x - box.halfX, Math.Min(circle.center.x, box.center.x + box.halfX));
+                float ny = Math.Max(box.center.y - box.halfY, Math.Min(circle.center.y, box.center.y + box.halfY));
+                float dx = circle.center.x - nx;
+                float dy = circle.center.y - ny;
+                float r = circle.radius + touch;
+                return dx * dx + dy * dy <= r * r;
+            }
+            return Math.Abs(a.center.x - b.center.x) <= a.halfX + b.halfX + touch && Math.Abs(a.center.y - b.center.y) <= a.halfY + b.halfY + touch;
+        }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public bool isKinematic;
+        public Vector2 velocity;
+        public float angularVelocity;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody2D body = t.GetComponent<Rigidbody2D>();
+                    if (body != null)
+                    {
+                        return body;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+    }
+
+    public class SurfaceEffector2D : Behaviour
+    {
+        public float speed;
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider;
+
+        public GameObject gameObject { get { return collider.gameObject; } }
+    }
+}
