@@ -187,7 +187,7 @@ public static class Program
         Text text = node.GetComponent<Text>();
         if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
         {
-            string color = text.color.a < 1 || text.color.r < 1 || text.color.b < 1 ? " " + text.color : string.Empty;
+            string color = text.color.a < 0.99f || text.color.r < 0.99f || text.color.b < 0.99f ? " " + text.color : string.Empty;
             Console.WriteLine("  " + path + ": \"" + text.text + "\"" + color);
         }
         Button button = node.GetComponent<Button>();

@@ -54,6 +54,10 @@ namespace UnityEngine
         {
             foreach (Component c in go.m_Components.ToArray())
             {
+                if (c is Collider2D)
+                {
+                    ((Collider2D)c).m_Activations++;
+                }
                 if (c is MonoBehaviour)
                 {
                     Wake((MonoBehaviour)c);

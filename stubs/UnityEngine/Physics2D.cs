@@ -12,7 +12,7 @@ namespace UnityEngine
 
         public static Vector2 gravity = new Vector2(0, -9.81f);
 
-        static HashSet<long> s_Contacts = new HashSet<long>();
+        static HashSet<(int, int, int, int)> s_Contacts = new HashSet<(int, int, int, int)>();
 
         struct Shape
         {
@@ -73,7 +73,7 @@ namespace UnityEngine
                 }
             }
 
-            HashSet<long> contacts = new HashSet<long>();
+            HashSet<(int, int, int, int)> contacts = new HashSet<(int, int, int, int)>();
             List<Collider2D[]> entered = new List<Collider2D[]>();
             HashSet<Collider2D> movingSet = new HashSet<Collider2D>();
             foreach (Shape m in moving)
@@ -96,7 +96,9 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    long key = ((long)Math.Min(m.collider.GetInstanceID(), s.collider.GetInstanceID()) << 32) | (uint)Math.Max(m.collider.GetInstanceID(), s.collider.GetInstanceID());
+                    Collider2D first = m.collider.GetInstanceID() < s.collider.GetInstanceID() ? m.collider : s.collider;
+                    Collider2D second = first == m.collider ? s.collider : m.collider;
+                    (int, int, int, int) key = (first.GetInstanceID(), first.m_Activations, second.GetInstanceID(), second.m_Activations);
                     contacts.Add(key);
                     if (!s_Contacts.Contains(key))
                     {
@@ -183,6 +185,11 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
+
+        /// <summary>
+        /// Counts the times the collider's object became active: contacts begin anew each time.
+        /// </summary>
+        internal int m_Activations;
 
         public Rigidbody2D attachedRigidbody
         {

@@ -278,6 +278,13 @@ namespace SydaTia.Game
                 m_ShortGoldLabel.text = "$" + BigIntToShortHelper.BigToShortString(DataClassHandler<PlayerInfo>.data.GetGoldCount());
             }
 
+            var destoryCount = DataClassHandler<PlayerInfo>.data.GetTotalDestoryCount();
+            if (destoryCount != m_DisplayDestoryCount)
+            {
+                m_DisplayDestoryCount = destoryCount;
+                m_TotalDestoryCount.text = destoryCount;
+            }
+
             // Gold keeps updating, but everything below waits while the level-up drain runs.
             if (m_IsAnim) return;
 

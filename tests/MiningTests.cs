@@ -1,0 +1,42 @@
+using Qarth;
+using UnityEngine;
+using Xunit;
+
+namespace SydaTia.Game.Tests
+{
+    public class MiningTests
+    {
+        [Fact]
+        public void MiningLoopPaysGoldExpAndShowsTheDestroyCount()
+        {
+            int errors = Log.errors.Count;
+            TestGame.Start();
+
+            Player.Run(60);
+
+            Assert.True(TestGame.player.GetGoldCount() > 100);
+            Assert.True(TestGame.player.GetCurrrentExp() > 0);
+            Assert.Equal(TestGame.player.GetTotalDestoryCount(), TestGame.Label("HomePanel/m_TotalDestoryCount"));
+            Assert.Equal(errors, Log.errors.Count);
+        }
+
+        [Fact]
+        public void BigStoneSplitPaysExpAndACountAndItsStarsPayGold()
+        {
+            TestGame.Start();
+            Transform levelUpRoot = Object.FindObjectOfType<GameplayRoot>().transform.Find("LevelUpRoot");
+            long gold = TestGame.player.GetGoldCount();
+            int before = levelUpRoot.childCount;
+
+            StoneControl.S.AddStone(2, new Vector3(0, 5, 0));
+            levelUpRoot.GetChild(before).GetComponent<Stone>().ApplyDamage(3);
+
+            Assert.Equal(1 / 40.0, TestGame.player.GetCurrrentExp(), 4);
+            Assert.Equal("1", TestGame.player.GetTotalDestoryCount());
+            Assert.Equal(before + 2, levelUpRoot.childCount);
+            levelUpRoot.GetChild(before).GetComponent<Stone>().ApplyDamage(3);
+            levelUpRoot.GetChild(before).GetComponent<Stone>().ApplyDamage(3);
+            Assert.Equal(gold + 2 * 5, TestGame.player.GetGoldCount());
+        }
+    }
+}
