@@ -53,7 +53,7 @@ namespace SydaTia.Game.Tests
             return clicked;
         }
 
-        public static bool IsOpen(UIID id)
+        public static bool IsOpen(System.Enum id)
         {
             return TMonoSingleton<UIMgr>.S.FindPanel(id) != null;
         }
