@@ -50,7 +50,7 @@ namespace SydaTia.Game.Tests
         {
             string data = TestGame.Start();
             Assert.True(TestGame.Click(DoublePrice + "skillActionButton"));
-            Player.Run(10);
+            Player.Run(9.9f);
             Player.Quit();
 
             TestGame.Start(data, 0.1f);

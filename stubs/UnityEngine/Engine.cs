@@ -129,7 +129,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
-            Player.unixTime += deltaTime;
+            Player.s_Frames++;
 
             Player.s_FixedTime += deltaTime;
             while (Player.s_FixedTime >= Physics2D.FixedStep - 1e-5f)
@@ -181,10 +181,23 @@ namespace UnityEngine
         static bool s_Paused;
         internal static float s_FixedTime;
 
+        static double s_Clock = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        internal static long s_Frames;
+        static double s_Away;
+
         /// <summary>
         /// The device clock in Unix seconds; it runs with the frames and with idle time.
         /// </summary>
-        public static double unixTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        public static double unixTime
+        {
+            get { return s_Clock + s_Frames / (double)FramesPerSecond + s_Away; }
+            set
+            {
+                s_Clock = value;
+                s_Frames = 0;
+                s_Away = 0;
+            }
+        }
 
         public static bool isPaused { get { return s_Paused; } }
 
@@ -197,8 +210,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Empties the scene and the clock and forgets every singleton; the data folder stays for
-        /// the next start.
+        /// Empties the scene and forgets every singleton; the data folder stays for the next start,
+        /// and the device clock goes on from its next whole second.
         /// </summary>
         public static void Reset(string dataPath)
         {
@@ -213,6 +226,7 @@ namespace UnityEngine
             {
                 action();
             }
+            unixTime = Math.Ceiling(unixTime);
             Time.time = 0;
             Time.realtimeSinceStartup = 0;
             Time.deltaTime = 0;
@@ -245,7 +259,7 @@ namespace UnityEngine
         public static void Idle(float seconds)
         {
             Time.realtimeSinceStartup += seconds;
-            unixTime += seconds;
+            s_Away += seconds;
         }
 
         public static void Pause()

@@ -111,6 +111,7 @@ namespace SydaTia.Game
             m_ExpImage.DOFillAmount(0, 0.5f).OnComplete(() =>
             {
                 DataClassHandler<PlayerInfo>.data.AddLevel();
+                m_ExpCount.text = "0/" + DataClassHandler<PlayerInfo>.data.GetUnlockNeedCount();
                 m_IsAnim = false;
                 // The bonus panel follows a level-up only when the rewarded ad is ready.
                 if (TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)

@@ -42,6 +42,8 @@ namespace SydaTia.Game
             m_PriceHandler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.StarPrice) as IntUpgradeHandler;
 
             InitStonePool();
+
+            TSingleton<EventSystem>.S.Register(EventID.OnPlayerLevelUp, CreateLevelUpStar);
         }
 
         public void AddStone(int state, Vector3 position)

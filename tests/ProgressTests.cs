@@ -1,0 +1,153 @@
+using Qarth;
+using UnityEngine;
+using Xunit;
+
+namespace SydaTia.Game.Tests
+{
+    public class ProgressTests
+    {
+        static Transform World(string path)
+        {
+            return Object.FindObjectOfType<GameplayRoot>().transform.Find(path);
+        }
+
+        static LevelUpStar LevelUp()
+        {
+            TestGame.Start();
+            for (int i = 0; i < 40; i++)
+            {
+                TestGame.player.AddExp();
+            }
+            Player.Run(0.1f);
+            Assert.Equal("40/40", TestGame.Label("HomePanel/m_ExpCount"));
+            Assert.True(TestGame.Click("HomePanel/m_LevelUpButton"));
+            Player.Run(1);
+            return World("LevelUpRoot").GetComponentInChildren<LevelUpStar>();
+        }
+
+        [Fact]
+        public void LevelUpRaisesTheLevelDropsAStarThatBurstsAndOffersTheBonus()
+        {
+            LevelUpStar star = LevelUp();
+
+            Assert.Equal("2", TestGame.Label("HomePanel/m_LevelLabel"));
+            Assert.Equal("0/90", TestGame.Label("HomePanel/m_ExpCount"));
+            Assert.True(TestGame.IsOpen(UIID.BonusPanel));
+            long gold = TestGame.player.GetGoldCount();
+            GameObject tooth = World("GearRoot/0/0").gameObject;
+            for (int i = 0; i < 10; i++)
+            {
+                Player.SendMessage(tooth, "OnCollisionEnter2D", new Collision2D { collider = star.GetComponent<Collider2D>() });
+            }
+
+            Assert.False(star.gameObject.activeInHierarchy);
+            Assert.Equal(gold + 20 * 5, TestGame.player.GetGoldCount());
+        }
+
+        [Fact]
+        public void LevelUpStarKilledByTheCutEdgeDoesNotBurst()
+        {
+            LevelUpStar star = LevelUp();
+            long gold = TestGame.player.GetGoldCount();
+
+            Player.SendMessage(World("CutEdge").gameObject, "OnTriggerEnter2D", star.GetComponent<Collider2D>());
+
+            Assert.True(star.gameObject.activeInHierarchy);
+            Assert.Equal(gold, TestGame.player.GetGoldCount());
+        }
+
+        [Fact]
+        public void BonusButtonShowsAndItsDoubleButtonPaysTwice()
+        {
+            TestGame.Start();
+            Transform button = TestGame.Find("HomePanel/m_BonusButton");
+            for (int i = 0; i < 60 && !button.gameObject.activeSelf; i++)
+            {
+                Player.Run(1);
+            }
+            Assert.True(TestGame.Click("HomePanel/m_BonusButton"));
+            Assert.Equal("$15,100", TestGame.Label("BonusPanel/m_GetCountLabel"));
+            long gold = TestGame.player.GetGoldCount();
+
+            Assert.True(TestGame.Click("BonusPanel/m_DoubleGet"));
+
+            Assert.Equal(gold + 30200, TestGame.player.GetGoldCount());
+            Assert.False(TestGame.IsOpen(UIID.BonusPanel));
+            Player.Run(5);
+            Assert.False(button.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void BonusPanelClosesWithoutAReadyAd()
+        {
+            TestGame.Start(null, 1);
+
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.BonusPanel);
+
+            Assert.False(TestGame.IsOpen(UIID.BonusPanel));
+        }
+
+        [Fact]
+        public void TimeAwayPaysStarPriceASecond()
+        {
+            TestGame.Start();
+            Player.Pause();
+            Player.Idle(120);
+            Player.Resume();
+            Player.Run(3);
+
+            Assert.True(TestGame.IsOpen(UIID.BackPanel));
+            Assert.Equal("$600", TestGame.Label("BackPanel/m_GetCountLabel"));
+            long gold = TestGame.player.GetGoldCount();
+            Assert.True(TestGame.Click("BackPanel/m_NomalGet"));
+            Assert.Equal(gold + 600, TestGame.player.GetGoldCount());
+            Assert.False(TestGame.IsOpen(UIID.BackPanel));
+        }
+
+        [Fact]
+        public void NoBackPanelAfterSixtySecondsOrLess()
+        {
+            TestGame.Start();
+            Player.Pause();
+            Player.Idle(60);
+            Player.Resume();
+            Player.Run(6);
+
+            Assert.False(TestGame.IsOpen(UIID.BackPanel));
+        }
+
+        [Fact]
+        public void SavedPlayerIsRestoredOnTheNextStart()
+        {
+            string data = TestGame.Start();
+            TestGame.player.AddGoldCount(100000);
+            Assert.True(TestGame.Click("HomePanel/m_MiningListView/1/actionButton"));
+            Assert.True(TestGame.Click("HomePanel/m_MachineListView/2/m_UnlockRoot/m_UnlockButton"));
+            GearInfo gear = TestGame.player.GetGearInfoList()[1];
+            gear.GetHandlerByKey(UpgradeKey.ToothCount).ProcessClickAction();
+            TestGame.player.UnlockNewBody(2);
+            gear.SetBodyID(2);
+            TestGame.player.AddExp();
+            TestGame.player.AddDestoryCount(3);
+            TestGame.player.AddAdCount();
+            TestGame.player.SetGradeState(true);
+            Assert.True(TestGame.Click("HomePanel/m_BoosterListView/0/skillActionButton"));
+            long gold = TestGame.player.GetGoldCount();
+            Player.Quit();
+
+            TestGame.Start(data, 0.1f);
+
+            Assert.Equal(gold, TestGame.player.GetGoldCount());
+            Assert.Equal(6, ((IntUpgradeHandler)TestGame.player.GetHandlerByKey(UpgradeKey.StarPrice)).effectValue);
+            Assert.Equal(3, World("GearRoot").childCount);
+            Assert.Equal(8, World("GearRoot/1").childCount);
+            Assert.Equal("gear-2", World("GearRoot/1").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal(1 / 40.0, TestGame.player.GetCurrrentExp(), 4);
+            Assert.Equal("3", TestGame.player.GetTotalDestoryCount());
+            Assert.Equal(2, TestGame.player.GetAdCount());
+            Assert.Equal(2, TestGame.player.GetDiamondCount());
+            Assert.True(TestGame.player.GetGradeState());
+            Assert.Equal(SkillHandler.SkillState.Actived, ((SkillHandler)TestGame.player.GetHandlerByKey(UpgradeKey.SuperMode)).skillState);
+        }
+    }
+}
