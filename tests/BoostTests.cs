@@ -40,6 +40,7 @@ namespace SydaTia.Game.Tests
             TestGame.Start();
 
             Assert.True(TestGame.Click("HomePanel/m_BoosterListView/1/skillActionButton"));
+            Player.Run(0.1f);
 
             Assert.True(GameplayMgr.S.isCrazyMode);
             Assert.Equal(0.5f, SimulationValueControl.S.gearWaveHeight.value);

@@ -24,10 +24,11 @@ namespace SydaTia.Game.Tests
             TestGame.Start();
             OpenGear(0);
             Assert.Equal("No. 1", TestGame.Label("GearUpgradePanel/m_NameLabel"));
+            long gold = TestGame.player.GetGoldCount();
 
             Assert.True(TestGame.Click("GearUpgradePanel/m_ItemList0/m_ActionButton"));
 
-            Assert.Equal(60, TestGame.player.GetGoldCount());
+            Assert.Equal(gold - 40, TestGame.player.GetGoldCount());
             Assert.Equal(8, Gear(0).childCount);
             Assert.Equal(7, Gear(1).childCount);
             Assert.Equal(8, TestGame.Find("GearUpgradePanel/m_GearImage/m_ToothRoot").childCount);
@@ -40,17 +41,20 @@ namespace SydaTia.Game.Tests
             TestGame.Start();
             TestGame.player.AddGoldCount(2000);
             OpenGear(0);
+            long gold = TestGame.player.GetGoldCount();
 
             Assert.True(TestGame.Click("GearUpgradePanel/m_ListView/1/m_ActionButton"));
-            Assert.Equal(100, TestGame.player.GetGoldCount());
+            Assert.Equal(gold - 2000, TestGame.player.GetGoldCount());
             Assert.True(TestGame.player.GetBobyState(2));
             Assert.Equal("gear-1", Gear(0).GetComponent<SpriteRenderer>().sprite.name);
+            Player.Run(0.1f);
             Assert.Equal("Use", TestGame.Label("GearUpgradePanel/m_ListView/1/m_ShowLabel"));
 
             Assert.True(TestGame.Click("GearUpgradePanel/m_ListView/1/m_ActionButton"));
             Assert.Equal("gear-2", Gear(0).GetComponent<SpriteRenderer>().sprite.name);
             Assert.Equal("tooth-2", Gear(0).GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
             Assert.Equal("tooth-2", TestGame.Find("GearUpgradePanel/m_GearImage/m_ToothRoot/0").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Player.Run(0.1f);
             Assert.Equal("Using", TestGame.Label("GearUpgradePanel/m_ListView/1/m_ShowLabel"));
             Assert.Equal("UseSkinID:2", TMonoSingleton<DataAnalysisMgr>.S.events.Last());
         }
@@ -60,9 +64,10 @@ namespace SydaTia.Game.Tests
         {
             TestGame.Start();
             OpenGear(0);
+            long gold = TestGame.player.GetGoldCount();
 
             Assert.False(TestGame.Click("GearUpgradePanel/m_ListView/1/m_ActionButton"));
-            Assert.Equal(100, TestGame.player.GetGoldCount());
+            Assert.Equal(gold, TestGame.player.GetGoldCount());
             Assert.False(TestGame.player.GetBobyState(2));
         }
 

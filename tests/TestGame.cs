@@ -48,9 +48,7 @@ namespace SydaTia.Game.Tests
 
         public static bool Click(string path)
         {
-            bool clicked = Find(path).GetComponent<Button>().Click();
-            Player.Run(0.1f);
-            return clicked;
+            return Find(path).GetComponent<Button>().Click();
         }
 
         public static bool IsOpen(System.Enum id)

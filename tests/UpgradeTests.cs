@@ -47,11 +47,12 @@ namespace SydaTia.Game.Tests
         public void UnaffordableRowRefusesAndKeepsGold()
         {
             TestGame.Start();
-            TestGame.player.AddGoldCount(99 - TestGame.player.GetGoldCount());
+            TestGame.player.AddGoldCount(50 - TestGame.player.GetGoldCount());
             Player.Run(0.1f);
+            long gold = TestGame.player.GetGoldCount();
 
             Assert.False(TestGame.Click(Gravity + "actionButton"));
-            Assert.Equal(99, TestGame.player.GetGoldCount());
+            Assert.Equal(gold, TestGame.player.GetGoldCount());
         }
 
         [Fact]
