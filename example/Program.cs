@@ -82,9 +82,11 @@ public static class Program
                 break;
             case "touch":
                 EasyTouch.RaiseTouchStart(new Gesture());
+                Player.Run(1f / Player.FramesPerSecond);
                 break;
             case "swipe":
                 EasyTouch.RaiseSwipe(new Gesture { swipeVector = new Vector2(float.Parse(arg, CultureInfo.InvariantCulture), 0) });
+                Player.Run(1f / Player.FramesPerSecond);
                 break;
             case "pinch":
                 Gesture pinch = new Gesture { deltaPinch = float.Parse(words[2], CultureInfo.InvariantCulture) };
@@ -96,6 +98,7 @@ public static class Program
                 {
                     EasyTouch.RaisePinchOut(pinch);
                 }
+                Player.Run(1f / Player.FramesPerSecond);
                 break;
             case "pause":
                 Player.Pause();
