@@ -32,8 +32,7 @@ namespace SydaTia.Game
             GameObject gameObject = new GameObject();
             Star star = gameObject.AddComponent<Star>();
             gameObject.transform.SetParent(this.transform);
-            // Keyed by the GameObject's instance id. TestFind looks up the Transform's id, which
-            // is a different object.
+            // Keyed by the GameObject's instance id, which TestFind looks up.
             m_StarMap.Add(gameObject.GetInstanceID(), star);
         }
 
@@ -58,7 +57,7 @@ namespace SydaTia.Game
             for (int i = 0; i < m_TestCount; i++)
             {
                 Star star = null;
-                m_StarMap.TryGetValue(this.transform.GetChild(i).GetInstanceID(), out star);
+                m_StarMap.TryGetValue(this.transform.GetChild(i).gameObject.GetInstanceID(), out star);
             }
 
             TimeDebugger.S.End();

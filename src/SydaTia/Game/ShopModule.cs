@@ -71,7 +71,7 @@ namespace SydaTia.Game
 			}
 		}
 
-				public void UnlockOneExtraGear() {
+				public static void UnlockOneExtraGear(TDPurchase data) {
 			TMonoSingleton<UIMgr>.S.OpenPanel (UIID.GiftPanel);
 		}
 		#region tests
