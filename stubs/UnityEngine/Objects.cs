@@ -465,19 +465,20 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Effects are not rendered; the system only counts its plays.
+    /// Effects are not rendered; the system only counts the bursts it holds.
     /// </summary>
     public class ParticleSystem : Component
     {
-        public int playCount;
+        public int burstCount;
 
         public void Play()
         {
-            playCount++;
+            burstCount++;
         }
 
         public void Clear()
         {
+            burstCount = 0;
         }
     }
 
