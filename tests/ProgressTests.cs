@@ -20,7 +20,7 @@ namespace SydaTia.Game.Tests
             }
             Player.Run(0.1f);
             Assert.Equal("40/40", TestGame.Label("HomePanel/m_ExpCount"));
-            Assert.True(TestGame.Click("HomePanel/m_LevelUpButton"));
+            Assert.True(TestGame.Click("HomePanel/m_LevelUpBg/m_LevelUpButton"));
             Player.Run(1);
             return World("LevelUpRoot").GetComponentInChildren<LevelUpStar>();
         }
