@@ -19,14 +19,14 @@ namespace SydaTia.Game.Tests
         public void FifthAdGrantsAGearThroughTheGiftPanel()
         {
             TestGame.Start();
-            Player.SendMessage(Object.FindObjectOfType<GameplayRoot>().transform.Find("GearRoot/0").gameObject, "OnMouseUp");
+            Player.SendMessage(TestGame.World("GearRoot/0").gameObject, "OnMouseUp");
 
             WatchSkinAds(5);
 
             Assert.Equal(5, TestGame.player.GetDiamondCount());
             Assert.True(TestGame.IsOpen(UIID.GiftPanel));
             Assert.Equal(3, TestGame.player.GetGearInfoList().Count);
-            Assert.Equal(3, Object.FindObjectOfType<GameplayRoot>().transform.Find("GearRoot").childCount);
+            Assert.Equal(3, TestGame.World("GearRoot").childCount);
             Assert.True(TestGame.Click("GiftPanel/m_CloseButton"));
             Assert.False(TestGame.IsOpen(UIID.GiftPanel));
         }

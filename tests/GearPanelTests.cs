@@ -9,7 +9,7 @@ namespace SydaTia.Game.Tests
     {
         static Transform Gear(int index)
         {
-            return Object.FindObjectOfType<GameplayRoot>().transform.Find("GearRoot/" + index);
+            return TestGame.World("GearRoot/" + index);
         }
 
         static void OpenGear(int index)

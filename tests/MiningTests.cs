@@ -24,7 +24,7 @@ namespace SydaTia.Game.Tests
         public void BigStoneSplitPaysExpAndACountAndItsStarsPayGold()
         {
             TestGame.Start();
-            Transform levelUpRoot = Object.FindObjectOfType<GameplayRoot>().transform.Find("LevelUpRoot");
+            Transform levelUpRoot = TestGame.World("LevelUpRoot");
             long gold = TestGame.player.GetGoldCount();
             int before = levelUpRoot.childCount;
 

@@ -6,11 +6,6 @@ namespace SydaTia.Game.Tests
 {
     public class ProgressTests
     {
-        static Transform World(string path)
-        {
-            return Object.FindObjectOfType<GameplayRoot>().transform.Find(path);
-        }
-
         static LevelUpStar LevelUp()
         {
             TestGame.Start();
@@ -22,7 +17,7 @@ namespace SydaTia.Game.Tests
             Assert.Equal("40/40", TestGame.Label("HomePanel/m_ExpCount"));
             Assert.True(TestGame.Click("HomePanel/m_LevelUpBg/m_LevelUpButton"));
             Player.Run(1);
-            return World("LevelUpRoot").GetComponentInChildren<LevelUpStar>();
+            return TestGame.World("LevelUpRoot").GetComponentInChildren<LevelUpStar>();
         }
 
         [Fact]
@@ -34,7 +29,7 @@ namespace SydaTia.Game.Tests
             Assert.Equal("0/90", TestGame.Label("HomePanel/m_ExpCount"));
             Assert.True(TestGame.IsOpen(UIID.BonusPanel));
             long gold = TestGame.player.GetGoldCount();
-            GameObject tooth = World("GearRoot/0/0").gameObject;
+            GameObject tooth = TestGame.World("GearRoot/0/0").gameObject;
             for (int i = 0; i < 10; i++)
             {
                 Player.SendMessage(tooth, "OnCollisionEnter2D", new Collision2D { collider = star.GetComponent<Collider2D>() });
@@ -50,7 +45,7 @@ namespace SydaTia.Game.Tests
             LevelUpStar star = LevelUp();
             long gold = TestGame.player.GetGoldCount();
 
-            Player.SendMessage(World("CutEdge").gameObject, "OnTriggerEnter2D", star.GetComponent<Collider2D>());
+            Player.SendMessage(TestGame.World("CutEdge").gameObject, "OnTriggerEnter2D", star.GetComponent<Collider2D>());
 
             Assert.True(star.gameObject.activeInHierarchy);
             Assert.Equal(gold, TestGame.player.GetGoldCount());
@@ -139,9 +134,9 @@ namespace SydaTia.Game.Tests
 
             Assert.Equal(gold, TestGame.player.GetGoldCount());
             Assert.Equal(6, ((IntUpgradeHandler)TestGame.player.GetHandlerByKey(UpgradeKey.StarPrice)).effectValue);
-            Assert.Equal(3, World("GearRoot").childCount);
-            Assert.Equal(8, World("GearRoot/1").childCount);
-            Assert.Equal("gear-2", World("GearRoot/1").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal(3, TestGame.World("GearRoot").childCount);
+            Assert.Equal(8, TestGame.World("GearRoot/1").childCount);
+            Assert.Equal("gear-2", TestGame.World("GearRoot/1").GetComponent<SpriteRenderer>().sprite.name);
             Assert.Equal(1 / 40.0, TestGame.player.GetCurrrentExp(), 4);
             Assert.Equal("3", TestGame.player.GetTotalDestoryCount());
             Assert.Equal(2, TestGame.player.GetAdCount());

@@ -14,11 +14,6 @@ namespace SydaTia.Game.Tests
             return Object.FindObjectOfType<Camera>();
         }
 
-        static Transform World(string path)
-        {
-            return Object.FindObjectOfType<GameplayRoot>().transform.Find(path);
-        }
-
         static void Pinch(bool zoomIn, float delta)
         {
             Player.Run(1f / Player.FramesPerSecond);
@@ -46,8 +41,8 @@ namespace SydaTia.Game.Tests
 
             float fitted = 10.8f / (2 * 1080f / 1920f);
             Assert.Equal(fitted, Camera().orthographicSize, 2);
-            Assert.Equal(fitted / 7.060151f * 10 * 0.35f, World("GearRoot").position.y, 2);
-            Assert.Equal(World("GearRoot").position.y - 2, World("CutEdge").position.y, 3);
+            Assert.Equal(fitted / 7.060151f * 10 * 0.35f, TestGame.World("GearRoot").position.y, 2);
+            Assert.Equal(TestGame.World("GearRoot").position.y - 2, TestGame.World("CutEdge").position.y, 3);
         }
 
         [Fact]
@@ -97,14 +92,14 @@ namespace SydaTia.Game.Tests
 
             Player.Run(1);
             Assert.Equal(0.569f, SimulationValueControl.S.gearWaveHeight.value, 3);
-            Assert.NotEqual(World("GearRoot/0").localPosition.y, World("GearRoot/1").localPosition.y);
+            Assert.NotEqual(TestGame.World("GearRoot/0").localPosition.y, TestGame.World("GearRoot/1").localPosition.y);
         }
 
         [Fact]
         public void BackgroundCrossFadesEveryTenSecondsAndFollowsTheCamera()
         {
             TestGame.Start(null, 0.1f);
-            SpriteRenderer[] renderers = World("Background").GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] renderers = TestGame.World("Background").GetComponentsInChildren<SpriteRenderer>();
             Assert.Equal("bg-3", renderers[0].sprite.name);
 
             Player.Run(12.5f);
@@ -126,7 +121,7 @@ namespace SydaTia.Game.Tests
 
             Assert.Equal(gold + 1000000, TestGame.player.GetGoldCount());
             Assert.Equal(2, TestGame.player.GetLevel());
-            Assert.Equal("bg-1", World("Background").GetComponentsInChildren<SpriteRenderer>()[1].sprite.name);
+            Assert.Equal("bg-1", TestGame.World("Background").GetComponentsInChildren<SpriteRenderer>()[1].sprite.name);
         }
     }
 }

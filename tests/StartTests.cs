@@ -19,7 +19,7 @@ namespace SydaTia.Game.Tests
             Assert.Equal("Stone Production", TestGame.Label("HomePanel/m_MiningListView/0/titleLabel"));
             Assert.Equal("No. 2", TestGame.Label("HomePanel/m_MachineListView/1/m_NormalRoot/m_TitleLabel"));
             Assert.Equal("500", TestGame.Label("HomePanel/m_MachineListView/2/m_UnlockRoot/m_PriceLabel"));
-            Transform gearRoot = Object.FindObjectOfType<GameplayRoot>().transform.Find("GearRoot");
+            Transform gearRoot = TestGame.World("GearRoot");
             Assert.Equal(2, gearRoot.childCount);
             Assert.Equal(7, gearRoot.GetChild(1).childCount);
         }

@@ -41,6 +41,11 @@ namespace SydaTia.Game.Tests
             return null;
         }
 
+        public static Transform World(string path)
+        {
+            return UnityEngine.Object.FindObjectOfType<GameplayRoot>().transform.Find(path);
+        }
+
         public static string Label(string path)
         {
             return Find(path).GetComponent<Text>().text;

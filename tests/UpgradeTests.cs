@@ -34,7 +34,7 @@ namespace SydaTia.Game.Tests
             Assert.True(TestGame.Click("HomePanel/m_MachineListView/2/m_UnlockRoot/m_UnlockButton"));
             Player.Run(1);
 
-            Transform gears = Object.FindObjectOfType<GameplayRoot>().transform.Find("GearRoot");
+            Transform gears = TestGame.World("GearRoot");
             Assert.Equal(3, gears.childCount);
             Assert.Equal(7, gears.GetChild(2).childCount);
             Assert.Equal(5f, gears.GetChild(2).localPosition.x, 3);

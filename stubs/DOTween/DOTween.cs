@@ -276,14 +276,22 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.Add(new Tweener(), target, duration, () => from = target.color.a, t => target.color = new Color(target.color.r, target.color.g, target.color.b, from + (endValue - from) * t));
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
         }
 
         public static Tweener DOFade(this Text target, float endValue, float duration)
         {
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
+        }
+
+        static Tweener Fade(Component target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
             float from = 0;
-            return DOTween.Add(new Tweener(), target, duration, () => from = target.color.a, t => target.color = new Color(target.color.r, target.color.g, target.color.b, from + (endValue - from) * t));
+            return DOTween.Add(new Tweener(), target, duration, () => from = get().a, t =>
+            {
+                Color color = get();
+                set(new Color(color.r, color.g, color.b, from + (endValue - from) * t));
+            });
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
