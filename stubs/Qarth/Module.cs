@@ -8,13 +8,8 @@ namespace Qarth
 {
     public class AbstractModule
     {
-        AbstractModuleMgr m_Mgr;
-
-        public AbstractModuleMgr mgr { get { return m_Mgr; } }
-
-        internal void Awake(AbstractModuleMgr mgr)
+        internal void Awake()
         {
-            m_Mgr = mgr;
             OnComAwake();
         }
 
@@ -44,7 +39,7 @@ namespace Qarth
         {
             T module = new T();
             m_Modules.Add(module);
-            module.Awake(this);
+            module.Awake();
             return module;
         }
 

@@ -199,8 +199,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool isPaused { get { return s_Paused; } }
-
         /// <summary>
         /// Called by a singleton or a static cache that must forget itself when the engine resets.
         /// </summary>
@@ -309,22 +307,6 @@ namespace UnityEngine
                 }
             }
             return answered;
-        }
-
-        /// <summary>
-        /// The scene's root objects, in the order they were made.
-        /// </summary>
-        public static List<GameObject> GetRootObjects()
-        {
-            List<GameObject> roots = new List<GameObject>();
-            foreach (Component c in Scene.s_Components)
-            {
-                if (c is Transform && !c.m_Destroyed && ((Transform)c).parent == null)
-                {
-                    roots.Add(c.gameObject);
-                }
-            }
-            return roots;
         }
     }
 }

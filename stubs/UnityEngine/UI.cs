@@ -14,11 +14,6 @@ namespace UnityEngine.Events
             m_Listeners.Add(listener);
         }
 
-        public void RemoveListener(Action listener)
-        {
-            m_Listeners.Remove(listener);
-        }
-
         public void Invoke()
         {
             foreach (Action listener in m_Listeners.ToArray())

@@ -136,15 +136,13 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
-        public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
     }
 
+    /// <summary>
+    /// BottomEdge names it in a using alias; the game draws its numbers through Qarth's RandomHelper.
+    /// </summary>
     public static class Random
     {
-        internal static System.Random s_Random = new System.Random();
-
-        public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
     }
 
     public static class Time
