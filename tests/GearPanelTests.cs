@@ -32,7 +32,8 @@ namespace SydaTia.Game.Tests
             Assert.Equal(8, Gear(0).childCount);
             Assert.Equal(7, Gear(1).childCount);
             Assert.Equal(8, TestGame.Find("GearUpgradePanel/m_GearImage/m_ToothRoot").childCount);
-            Assert.Equal("8teeth", TestGame.Label("GearUpgradePanel/m_ItemList0/m_ShowValueLabel"));
+            Assert.Equal("8 teeth", TestGame.Label("GearUpgradePanel/m_ItemList0/m_ShowValueLabel"));
+            Assert.Equal("12 rpm", TestGame.Label("GearUpgradePanel/m_ItemList1/m_ShowValueLabel"));
         }
 
         [Fact]

@@ -38,5 +38,32 @@ namespace SydaTia.Game.Tests
             levelUpRoot.GetChild(before).GetComponent<Stone>().ApplyDamage(3);
             Assert.Equal(gold + 2 * 5, TestGame.player.GetGoldCount());
         }
+
+        [Fact]
+        public void StarsFallThroughTheTeethOntoTheConveyor()
+        {
+            TestGame.Start();
+            Transform stoneRoot = TestGame.World("StoneRoot");
+
+            StoneControl.S.AddStar(new Vector3(0, 4, 0));
+            Transform star = stoneRoot.GetChild(stoneRoot.childCount - 1);
+            Player.Run(2);
+
+            Assert.True(star.position.y < -2 && star.position.x < 0.5f);
+        }
+
+        [Fact]
+        public void WhatPassesTheOutEdgeInTheAirGoesBackToItsPool()
+        {
+            TestGame.Start();
+            Transform stoneRoot = TestGame.World("StoneRoot");
+
+            StoneControl.S.AddStar(TestGame.World("RightEdge").position + new Vector3(1, 5, 0));
+            Transform star = stoneRoot.GetChild(stoneRoot.childCount - 1);
+            star.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 0);
+            Player.Run(1);
+
+            Assert.False(star.gameObject.activeInHierarchy);
+        }
     }
 }

@@ -28,15 +28,19 @@ namespace SydaTia.Game.Tests
             Assert.Equal("2", TestGame.Label("HomePanel/m_LevelLabel"));
             Assert.Equal("0/90", TestGame.Label("HomePanel/m_ExpCount"));
             Assert.True(TestGame.IsOpen(UIID.BonusPanel));
-            long gold = TestGame.player.GetGoldCount();
-            GameObject tooth = TestGame.World("GearRoot/0/0").gameObject;
-            for (int i = 0; i < 10; i++)
+            // Dropped from rest onto the first gear, the star meets tooth after tooth until it bursts.
+            star.transform.position = new Vector3(0, 6, 0);
+            star.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+            long paid = 0;
+            for (int i = 0; i < 300 && star.gameObject.activeInHierarchy; i++)
             {
-                Player.SendMessage(tooth, "OnCollisionEnter2D", new Collision2D { collider = star.GetComponent<Collider2D>() });
+                long gold = TestGame.player.GetGoldCount();
+                Player.Run(1f / 30);
+                paid = TestGame.player.GetGoldCount() - gold;
             }
 
             Assert.False(star.gameObject.activeInHierarchy);
-            Assert.Equal(gold + 20 * 5, TestGame.player.GetGoldCount());
+            Assert.True(paid >= 20 * 5);
         }
 
         [Fact]

@@ -1,6 +1,9 @@
 // Stand-in for Unity's 2D physics (not rebuilt): the least that lets the scripts run. Dynamic
-// bodies fall, rest on static boxes (and ride a surface effector), and every pair of colliders
-// that starts to overlap, one of them on a dynamic body, is told so once.
+// bodies fall, rest on static boxes (and ride a surface effector), are pushed out of the solid
+// circles of kinematic bodies (a tooth on its gear) and leave them at the tooth's own speed plus a
+// bounce of a fifth of the speed they came in with, and every pair of colliders that starts to
+// overlap, one of them on a dynamic body, is told so once. A body on layer 15 (the game's stars)
+// passes through kinematic bodies, as the game's layers have it.
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +15,16 @@ namespace UnityEngine
 
         public static Vector2 gravity = new Vector2(0, -9.81f);
 
+        const int StarLayer = 15;
+        const float Bounce = 0.2f;
+
         static HashSet<(int, int, int, int)> s_Contacts = new HashSet<(int, int, int, int)>();
+
+        /// <summary>
+        /// Where each collider of a kinematic body was at the last frame, and its speed over that frame:
+        /// the game turns the gears on frames, between the fixed steps.
+        /// </summary>
+        static Dictionary<Collider2D, (Vector3 center, float time, Vector3 velocity)> s_Kinematic = new Dictionary<Collider2D, (Vector3, float, Vector3)>();
 
         struct Shape
         {
@@ -22,12 +34,14 @@ namespace UnityEngine
             public float radius;
             public float halfX;
             public float halfY;
+            public Vector3 velocity;
         }
 
         internal static void Step()
         {
             List<Shape> shapes = new List<Shape>();
             List<Shape> moving = new List<Shape>();
+            Dictionary<Collider2D, (Vector3, float, Vector3)> kinematic = new Dictionary<Collider2D, (Vector3, float, Vector3)>();
             foreach (Component c in Scene.s_Components.ToArray())
             {
                 Collider2D collider = c as Collider2D;
@@ -43,6 +57,20 @@ namespace UnityEngine
                     t.position = t.position + new Vector3(body.velocity.x, body.velocity.y, 0) * FixedStep;
                 }
                 Shape shape = MakeShape(collider, body);
+                if (body != null && body.isKinematic)
+                {
+                    (Vector3 center, float time, Vector3 velocity) last;
+                    if (s_Kinematic.TryGetValue(collider, out last) && last.time < Time.time)
+                    {
+                        last = (shape.center, Time.time, (shape.center - last.center) * (1 / (Time.time - last.time)));
+                    }
+                    else if (last.time == 0)
+                    {
+                        last = (shape.center, Time.time, Vector3.zero);
+                    }
+                    shape.velocity = last.velocity;
+                    kinematic[collider] = last;
+                }
                 shapes.Add(shape);
                 if (body != null && !body.isKinematic)
                 {
@@ -68,6 +96,21 @@ namespace UnityEngine
                             vx = effector.speed;
                         }
                         m.body.velocity = new Vector2(vx, Math.Max(0, m.body.velocity.y));
+                        moving[i] = m = MakeShape(m.collider, m.body);
+                    }
+                    else if (s.body != null && s.body != m.body && s.body.isKinematic && s.radius > 0 && m.radius > 0 && !s.collider.isTrigger
+                        && !m.collider.isTrigger && m.collider.gameObject.layer != StarLayer && Overlaps(m, s))
+                    {
+                        Vector3 away = m.center - s.center;
+                        float distance = (float)Math.Sqrt(away.x * away.x + away.y * away.y);
+                        Vector3 normal = distance > 0 ? away * (1 / distance) : new Vector3(0, 1, 0);
+                        m.body.transform.position = m.body.transform.position + normal * Math.Max(0, m.radius + s.radius - distance);
+                        Vector3 relative = (Vector3)m.body.velocity - s.velocity;
+                        float toward = relative.x * normal.x + relative.y * normal.y;
+                        if (toward < 0)
+                        {
+                            m.body.velocity = (Vector2)(s.velocity - normal * (Bounce * toward));
+                        }
                         moving[i] = m = MakeShape(m.collider, m.body);
                     }
                 }
@@ -107,6 +150,7 @@ namespace UnityEngine
                 }
             }
             s_Contacts = contacts;
+            s_Kinematic = kinematic;
 
             foreach (Collider2D[] pair in entered)
             {
