@@ -34,6 +34,18 @@ namespace SydaTia.Game.Tests
             Assert.Equal(8, TestGame.Find("GearUpgradePanel/m_GearImage/m_ToothRoot").childCount);
             Assert.Equal("8 teeth", TestGame.Label("GearUpgradePanel/m_ItemList0/m_ShowValueLabel"));
             Assert.Equal("12 rpm", TestGame.Label("GearUpgradePanel/m_ItemList1/m_ShowValueLabel"));
+
+            // A gear and a row that are gone no longer answer their gear's info.
+            SpriteRenderer body = Gear(0).GetComponent<SpriteRenderer>();
+            UnityEngine.UI.Text value = TestGame.Find("GearUpgradePanel/m_ItemList0/m_ShowValueLabel").GetComponent<UnityEngine.UI.Text>();
+            Object.Destroy(body.gameObject);
+            Object.Destroy(TestGame.Find("GearUpgradePanel/m_ItemList0").gameObject);
+            GearInfo info = TestGame.player.GetGearInfoList()[0];
+            TestGame.player.AddGoldCount(100);
+            info.GetHandlerByKey(UpgradeKey.ToothCount).ProcessClickAction();
+            info.SetBodyID(2);
+            Assert.Equal("gear-1", body.sprite.name);
+            Assert.Equal("8 teeth", value.text);
         }
 
         [Fact]

@@ -16,6 +16,8 @@ namespace SydaTia.Game.Tests
             Player.Run(0.1f);
             Assert.Equal("40/40", TestGame.Label("HomePanel/m_ExpCount"));
             Assert.True(TestGame.Click("HomePanel/m_LevelUpBg/m_LevelUpButton"));
+            // A second tap while the bar drains adds no second level.
+            TestGame.Click("HomePanel/m_LevelUpBg/m_LevelUpButton");
             Player.Run(1);
             return TestGame.World("LevelUpRoot").GetComponentInChildren<LevelUpStar>();
         }
@@ -44,15 +46,15 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
-        public void LevelUpStarKilledByTheCutEdgeDoesNotBurst()
+        public void LevelUpStarCutByTheCutEdgeBursts()
         {
             LevelUpStar star = LevelUp();
             long gold = TestGame.player.GetGoldCount();
 
             Player.SendMessage(TestGame.World("CutEdge").gameObject, "OnTriggerEnter2D", star.GetComponent<Collider2D>());
 
-            Assert.True(star.gameObject.activeInHierarchy);
-            Assert.Equal(gold, TestGame.player.GetGoldCount());
+            Assert.False(star.gameObject.activeInHierarchy);
+            Assert.Equal(gold + 20 * 5, TestGame.player.GetGoldCount());
         }
 
         [Fact]
@@ -131,6 +133,8 @@ namespace SydaTia.Game.Tests
             TestGame.player.AddAdCount();
             TestGame.player.SetGradeState(true);
             Assert.True(TestGame.Click("HomePanel/m_BoosterListView/0/skillActionButton"));
+            // An item whose id has left the table stays in the save and does not stop the load.
+            TestGame.player.GetUpgradeInfoList().Insert(0, new UpgradeInfo { m_ItemID = 99 });
             long gold = TestGame.player.GetGoldCount();
             Player.Quit();
 

@@ -43,6 +43,7 @@ namespace SydaTia.Game.Tests
             Assert.Equal(fitted, Camera().orthographicSize, 2);
             Assert.Equal(fitted / 7.060151f * 10 * 0.35f, TestGame.World("GearRoot").position.y, 2);
             Assert.Equal(TestGame.World("GearRoot").position.y - 2, TestGame.World("CutEdge").position.y, 3);
+            Assert.Equal(-100, Camera().transform.position.z);
         }
 
         [Fact]
@@ -93,6 +94,39 @@ namespace SydaTia.Game.Tests
             Player.Run(1);
             Assert.Equal(0.569f, SimulationValueControl.S.gearWaveHeight.value, 3);
             Assert.NotEqual(TestGame.World("GearRoot/0").localPosition.y, TestGame.World("GearRoot/1").localPosition.y);
+
+            TMonoSingleton<UIMgr>.S.ClosePanelAsUIID(UIID.HomePanel);
+            SimulationValueControl.S.gearWaveHeight.SetMultipleValue(0);
+            EasyTouch.RaiseTouchStart(new Gesture());
+            Assert.Equal(0, SimulationValueControl.S.gearWaveHeight.value);
+        }
+
+        [Fact]
+        public void DestroyedWorldNoLongerAnswersGesturesOrTheGame()
+        {
+            TestGame.Start();
+            float size = Camera().orthographicSize;
+            Camera camera = Camera();
+            Transform pool = Object.FindObjectOfType<LevelUpStar>().transform.parent;
+            int pooled = pool.childCount;
+            Transform background = TestGame.World("Background/Bg0");
+            SurfaceEffector2D conveyor = TestGame.World("SimulationMgr/BottomEdge").GetComponent<SurfaceEffector2D>();
+            float speed = conveyor.speed;
+            Object.Destroy(Object.FindObjectOfType<GameplayRoot>().gameObject);
+
+            Pinch(true, 6);
+            TestGame.player.AddGoldCount(500);
+            Assert.True(TestGame.Click("HomePanel/m_MachineListView/2/m_UnlockRoot/m_UnlockButton"));
+            TestGame.player.AddLevel();
+            SimulationValueControl.S.transportSpeed.SetMultipleValue(2);
+            // As the gear control of a world made anew would send it.
+            TSingleton<EventSystem>.S.Send(EventID.OnGearCountUpdate);
+
+            Assert.Equal(size, camera.orthographicSize);
+            Assert.Null(Object.FindObjectOfType<Gear>());
+            Assert.Equal(pooled, pool.childCount);
+            Assert.Equal(1.3f, background.localScale.x, 3);
+            Assert.Equal(speed, conveyor.speed);
         }
 
         [Fact]

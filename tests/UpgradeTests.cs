@@ -70,6 +70,13 @@ namespace SydaTia.Game.Tests
             Assert.False(TestGame.Click(StoneProduction + "actionButton"));
             Assert.Equal("Max", TestGame.Label(Gravity + "lockModelDesLabel"));
             Assert.False(TestGame.Click(Gravity + "actionButton"));
+
+            // A row that is gone no longer answers a level-up.
+            UpgradeButton gone = TestGame.Find("HomePanel/m_MiningListView/2").GetComponent<UpgradeButton>();
+            Object.Destroy(gone.gameObject);
+            gone.titleLabel.text = string.Empty;
+            TestGame.player.AddLevel();
+            Assert.Equal(string.Empty, gone.titleLabel.text);
         }
     }
 }

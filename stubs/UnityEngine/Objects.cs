@@ -366,6 +366,14 @@ namespace UnityEngine
             }
         }
 
+        public void DetachChildren()
+        {
+            foreach (Transform child in m_Children.ToArray())
+            {
+                child.SetParent(null);
+            }
+        }
+
         public void SetParent(Transform parent)
         {
             SetParent(parent, true);

@@ -77,12 +77,12 @@ namespace SydaTia.Game
 
         /// <summary>
         /// Tick v shows 2.5% per tick, so tick 40 reaches the full amount; e.g. 4000 shows 100 at
-        /// v=1. The cast to int overflows for totals above int.MaxValue.
+        /// v=1.
         /// </summary>
         private void RunLabel(int v)
         {
             long count = m_BackGetcount;
-            m_GetCountLabel.text = "$" + BigIntHelper.Convert2CurrencyFormat(((int)(count * (0.025f * v))).ToString(), 3);
+            m_GetCountLabel.text = "$" + BigIntHelper.Convert2CurrencyFormat(((long)(count * (0.025f * v))).ToString(), 3);
         }
 
         void UpdateUI()

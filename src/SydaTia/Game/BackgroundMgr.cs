@@ -72,6 +72,11 @@ namespace SydaTia.Game
             }
         }
 
+        void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnGearCountUpdate, OnGearCountUpdate);
+        }
+
         public void ChangeBg()
         {
             m_Index++;

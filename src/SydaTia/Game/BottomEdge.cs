@@ -22,6 +22,16 @@ namespace SydaTia.Game
             UpdateSurfaceSpeed();
         }
 
+        protected void OnDestroy()
+        {
+            if (DataClassHandler<PlayerInfo>.data == null)
+            {
+                return;
+            }
+            DataClassHandler<PlayerInfo>.data.GetHandlerByKey("TransportSpeed").On_ValueUpdateEvent -= UpdateSurfaceSpeed;
+            TSingleton<SimulationValueControl>.S.transportSpeed.On_ValueUpdateEvent -= UpdateSurfaceSpeed;
+        }
+
         protected void UpdateSurfaceSpeed()
         {
             FloatUpgradeHandler handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("TransportSpeed") as FloatUpgradeHandler;

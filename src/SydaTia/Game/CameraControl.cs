@@ -59,6 +59,15 @@ namespace SydaTia.Game
             EasyTouch.On_PinchOut += EasyTouch_On_PinchOut;
         }
 
+        protected void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnGearCountUpdate, OnGearCountUpdate);
+
+            EasyTouch.On_Swipe -= EasyTouch_On_Swipe;
+            EasyTouch.On_PinchIn -= EasyTouch_On_PinchIn;
+            EasyTouch.On_PinchOut -= EasyTouch_On_PinchOut;
+        }
+
         private void EasyTouch_On_PinchOut(Gesture gesture)
         {
             // Zoom step scales with frame time, so the same pinch gives the same change at any
@@ -179,9 +188,9 @@ namespace SydaTia.Game
 
         protected void AdjustCameraSize(bool anim)
         {
-            // Drops z from the stored base, so the reset below also sets local z to 0 until the
-            // real target is computed.
-            m_BaseCameraPosition = new Vector3(m_BaseCameraPosition.x, m_BaseCameraPosition.y);
+            // Keeps the camera's own depth in the stored base, so the reset below and the target
+            // leave the camera in front of the scene.
+            m_BaseCameraPosition = new Vector3(m_BaseCameraPosition.x, m_BaseCameraPosition.y, m_GameplayCamera.transform.localPosition.z);
             m_GameplayCamera.transform.localPosition = m_BaseCameraPosition;
 
             // Orthographic size is half the visible height, so fitting a width w needs w / (2 *

@@ -301,8 +301,8 @@ namespace SydaTia.Game
 
         public long GetUnlockNeedCount()
         {
-            // Inverse of the step: level 1 needs 40, level 2 needs 90.
-            return (long)(1.0f/m_ExpStep);
+            // Inverse of the step, rounded: level 1 needs 40, level 2 needs 90.
+            return (long)System.Math.Round(1.0f/m_ExpStep);
         }     
          
         private long GetCurrentLevelTotalDestoryCount()
@@ -310,13 +310,13 @@ namespace SydaTia.Game
             long total = 0;
             total = RandomHelper.Range(50, 200);
 
-            // Adds roughly (i+1)^2 * 10 per finished level: level 3 gives 10+40+90 = 140, on top
+            // Adds (i+1)^2 * 10 per finished level: level 3 gives 10+40+90 = 140, on top
             // of the random base.
             for (int i=0;i<m_Level;i++)
             {
                 double temp;
                 temp = 1.0f / ((i + 1) * (Mathf.Abs(i + 1)) * 10);
-                total += (long)(1.0 / temp);
+                total += (long)System.Math.Round(1.0 / temp);
             }
             return total;
         } 

@@ -97,6 +97,9 @@ namespace SydaTia.Game
                     {
                         Destroy(transform.GetChild(childCount).gameObject);
                     }
+                    // Destroy waits for the end of the frame, so the doomed teeth leave the gear
+                    // now and the count below starts from zero.
+                    transform.DetachChildren();
                 }
             }
 
@@ -185,6 +188,18 @@ namespace SydaTia.Game
             }
 
             transform.DORotate(Vector3.forward * rotZ, time, RotateMode.WorldAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
+        }
+
+        private void OnDestroy()
+        {
+            if (m_GearInfo == null)
+            {
+                return;
+            }
+            m_GearInfo.GetHandlerByKey("ToothCount").On_ValueUpdateEvent -= OnToothCountUpdate;
+            m_GearInfo.GetHandlerByKey("RotateSpeed").On_ValueUpdateEvent -= OnRotateSpeedUpdate;
+            m_GearInfo.UnregisterBodyChangeEvent(UpdateSpriteRenderer);
+            TSingleton<SimulationValueControl>.S.gearRotateSpeed.On_ValueUpdateEvent -= OnRotateSpeedUpdate;
         }
 
         private void OnMouseUp()

@@ -82,6 +82,16 @@ namespace SydaTia.Game
             m_RightEdge.position = rightPosition;
         }
 
+        protected void OnDestroy()
+        {
+            if (!m_IsStart)
+            {
+                return;
+            }
+            TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnCameraSizeUpdate, AdjustGearRoot);
+            DataClassHandler<PlayerInfo>.data.GetHandlerByKey("GearCount").On_ValueUpdateEvent -= OnGearCountUpdate;
+        }
+
         private void AdjustGearRoot(int v, params object[] param)
         {
             if(param == null || param.Length == 0)

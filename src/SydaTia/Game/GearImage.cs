@@ -67,6 +67,8 @@ namespace SydaTia.Game
             m_GearInfo.GetHandlerByKey("RotateSpeed").On_ValueUpdateEvent -= OnRotateSpeedUpdate;
             m_GearInfo.UnregisterBodyChangeEvent(UpdateImage);
             m_ToothLoader.Recycle2Cache();
+            m_ToothLoader = null;
+            m_CurrentToothID = -1;
             m_GearInfo = null;
         }
 

@@ -55,7 +55,8 @@ namespace SydaTia.Game
         protected override void OnPanelOpen(params object[] args)
         {
             GearInfo info = args[0] as GearInfo;
-            // Reopening with the same gear skips rebinding; the list is compared by reference.
+            // Opening again with the same gear while open skips rebinding; the list is compared by
+            // reference.
             if (info.GetUpgradeInfoList() == m_UpgradeInfoList)
             {
                 return;
@@ -68,7 +69,8 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Rows drop their handler events on close so hidden rows stop refreshing.
+        /// Rows drop their handler events on close so hidden rows stop refreshing; the next open
+        /// binds them again, even for the same gear.
         /// </summary>
         protected override void OnClose()
         {
@@ -77,6 +79,7 @@ namespace SydaTia.Game
             {
                 m_ItemList[i].UnBindHandler();
             }
+            m_UpgradeInfoList = null;
         }
 
         private void UpdateUI() {

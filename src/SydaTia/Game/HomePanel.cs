@@ -105,8 +105,9 @@ namespace SydaTia.Game
 
         private void OnClickLevelUpButton()
         {
-            // m_IsAnim stops Update from rewriting the exp bar while it drains. The level is added
-            // only after the drain ends.
+            // m_IsAnim stops Update from rewriting the exp bar while it drains, and a second tap
+            // from starting another drain. The level is added only after the drain ends.
+            if (m_IsAnim) return;
             m_IsAnim = true;
             m_ExpImage.DOFillAmount(0, 0.5f).OnComplete(() =>
             {
@@ -176,7 +177,7 @@ namespace SydaTia.Game
                 ShowBounsAnim();
             }
             int randomTime = RandomHelper.Range(30, 60);
-            TMonoSingleton<Timer>.S.Post2Scale(DoShowBonus, randomTime, 1);
+            m_CancledID = TMonoSingleton<Timer>.S.Post2Scale(DoShowBonus, randomTime, 1);
         }
 
         private void ShowBounsAnim()
@@ -259,9 +260,17 @@ namespace SydaTia.Game
             this.RegisterEvent(EngineEventID.OnApplicationPauseChange, OnApplicationPauseEvent);
 
             DoCheck();
-            // The first bonus offer comes 45–60 after opening. Later ones come every 30–60.
+            // The first bonus offer comes 45–60 after opening. Later ones come every 30–60; an
+            // earlier open's chain is cancelled.
             int randomTime = RandomHelper.Range(45, 60);
-            TMonoSingleton<Timer>.S.Post2Scale(DoShowBonus, randomTime, 1);
+            TMonoSingleton<Timer>.S.Cancel(m_CancledID);
+            m_CancledID = TMonoSingleton<Timer>.S.Post2Scale(DoShowBonus, randomTime, 1);
+        }
+
+        private void OnDestroy()
+        {
+            EasyTouch.On_TouchStart -= OnTouchScreen;
+            TMonoSingleton<Timer>.S.Cancel(m_CancledID);
         }
         protected void OnCellRenderer(Transform root, int index)
         {

@@ -11,9 +11,8 @@ namespace SydaTia.Game
         {
             m_Life -= damage;
 
-            // Only an exact zero triggers the burst. CutEdge's 100 damage from a life of 10 jumps
-            // past 0, so that kill recycles nothing here.
-            if(m_Life == 0)
+            // Zero or less triggers the burst, so CutEdge's 100 damage also bursts the star.
+            if(m_Life <= 0)
             {
                 //触发溅射特效
                 EffectControl.S.PlayBallParticle(transform.position);

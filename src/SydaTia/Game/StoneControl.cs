@@ -46,6 +46,11 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(EventID.OnPlayerLevelUp, CreateLevelUpStar);
         }
 
+        protected void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnPlayerLevelUp, CreateLevelUpStar);
+        }
+
         public void AddStone(int state, Vector3 position)
         {
             // state indexes m_StonePools, so it must be 0, 1 or 2.

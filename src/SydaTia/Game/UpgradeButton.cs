@@ -68,12 +68,13 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Unbinding here stops a handler that outlives this view from calling into a destroyed
-        /// object.
+        /// Unbinding here stops a handler or the level-up event, which outlive this view, from
+        /// calling into a destroyed object.
         /// </summary>
         protected void OnDestroy()
         {
             UnBindHandler();
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnPlayerLevelUp, UpdateUI);
         }
 
         protected void BindHandler()

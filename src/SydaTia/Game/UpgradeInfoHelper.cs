@@ -25,6 +25,11 @@ namespace SydaTia.Game
 			for (int i = 0; i < m_UpgradeInfoList.Count; i++)
 			{
 				m_UpgradeInfoList[i].Init(false);
+				// A saved item whose id is no longer in the table has no data and gets no handler.
+				if (m_UpgradeInfoList[i].GetData() == null)
+				{
+					continue;
+				}
 				// Dictionary.Add throws if two saved items share a table key.
 				m_UpgradeHandlerMap.Add(m_UpgradeInfoList[i].GetData().key, m_UpgradeInfoList[i].GetHandler());
 			}

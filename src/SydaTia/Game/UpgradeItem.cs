@@ -61,7 +61,13 @@ namespace SydaTia.Game
                 m_Handler.On_PriceUpdateEvent -= OnHandlerPriceUpdate;
                 m_Handler.On_ValueUpdateEvent -= OnHandlerEffectValueUpdate;
                 m_Handler.On_SkillTimeTickEvent -= OnHandlerTimeTickEvent;
+                m_Handler = null;
             }
+        }
+
+        void OnDestroy()
+        {
+            UnBindHandler();
         }
 
         void OnHandlerActionStateUpdate()

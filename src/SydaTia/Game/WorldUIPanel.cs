@@ -60,6 +60,10 @@ namespace SydaTia.Game
             {
                 handler.Show(m_DisplayPriceValue,m_DisplayPriceString, target.position, m_DisplayPriceBool);
             }
+            else
+            {
+                m_GoldTextPool.Recycle(go);
+            }
         }
 
         public void RecyleGoldFlyText(GoldFlyHandler handler)
