@@ -105,8 +105,8 @@ namespace SydaTia.Game.Tests
         public void DestroyedWorldNoLongerAnswersGesturesOrTheGame()
         {
             TestGame.Start();
-            float size = Camera().orthographicSize;
             Camera camera = Camera();
+            float size = camera.orthographicSize;
             Transform pool = Object.FindObjectOfType<LevelUpStar>().transform.parent;
             int pooled = pool.childCount;
             Transform background = TestGame.World("Background/Bg0");
