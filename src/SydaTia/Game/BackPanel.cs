@@ -61,7 +61,7 @@ namespace SydaTia.Game
             }
 
             long time = (long) args[0];
-            m_PriceHandler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("StarPrice") as IntUpgradeHandler;
+            m_PriceHandler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.StarPrice) as IntUpgradeHandler;
             // The handler must be fetched before this call, since CalculateEarnGold reads its
             // effectValue.
             m_BackGetcount = CalculateEarnGold(time);

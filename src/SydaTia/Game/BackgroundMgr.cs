@@ -44,7 +44,7 @@ namespace SydaTia.Game
                 m_Loader = ResLoader.Allocate("Background");
             }
 
-            m_Handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("GearCount");
+            m_Handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.GearCount);
 
             TSingleton<EventSystem>.S.Register<EventID>(EventID.OnGearCountUpdate, OnGearCountUpdate);
             ChangeBg();

@@ -38,7 +38,7 @@ namespace SydaTia.Game
                 return;
             }
 
-            m_PriceHandler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("StarPrice") as IntUpgradeHandler;
+            m_PriceHandler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.StarPrice) as IntUpgradeHandler;
             // e.g. rate 5 gives 3000*5+100 = 15100, paid as 30200 after the ad.
             m_BackGetcount = 3000 * m_PriceHandler.effectValue;
             m_BackGetcount = m_BackGetcount + 100;

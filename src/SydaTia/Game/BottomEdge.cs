@@ -17,7 +17,7 @@ namespace SydaTia.Game
         {
             // Both the upgrade value and the simulation multiplier trigger a refresh, since the
             // speed is their product.
-            DataClassHandler<PlayerInfo>.data.GetHandlerByKey("TransportSpeed").On_ValueUpdateEvent += UpdateSurfaceSpeed ;
+            DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.TransportSpeed).On_ValueUpdateEvent += UpdateSurfaceSpeed ;
             TSingleton<SimulationValueControl>.S.transportSpeed.On_ValueUpdateEvent += UpdateSurfaceSpeed;
             UpdateSurfaceSpeed();
         }
@@ -28,13 +28,13 @@ namespace SydaTia.Game
             {
                 return;
             }
-            DataClassHandler<PlayerInfo>.data.GetHandlerByKey("TransportSpeed").On_ValueUpdateEvent -= UpdateSurfaceSpeed;
+            DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.TransportSpeed).On_ValueUpdateEvent -= UpdateSurfaceSpeed;
             TSingleton<SimulationValueControl>.S.transportSpeed.On_ValueUpdateEvent -= UpdateSurfaceSpeed;
         }
 
         protected void UpdateSurfaceSpeed()
         {
-            FloatUpgradeHandler handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("TransportSpeed") as FloatUpgradeHandler;
+            FloatUpgradeHandler handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.TransportSpeed) as FloatUpgradeHandler;
             m_SurfaceEffector2D.speed = handler.effectValue * TSingleton<SimulationValueControl>.S.transportSpeed.value;
         }
     }

@@ -55,8 +55,8 @@ namespace SydaTia.Game
             UpdateSpriteRenderer();
             UpdateTooth();
             OnRotateSpeedUpdate();
-            info.GetHandlerByKey("ToothCount").On_ValueUpdateEvent += OnToothCountUpdate;
-            info.GetHandlerByKey("RotateSpeed").On_ValueUpdateEvent += OnRotateSpeedUpdate;
+            info.GetHandlerByKey(UpgradeKey.ToothCount).On_ValueUpdateEvent += OnToothCountUpdate;
+            info.GetHandlerByKey(UpgradeKey.RotateSpeed).On_ValueUpdateEvent += OnRotateSpeedUpdate;
             info.RegisterBodyChangeEvent(UpdateSpriteRenderer);
 
             //修改动画
@@ -103,7 +103,7 @@ namespace SydaTia.Game
                 }
             }
 
-            IntUpgradeHandler handler = m_GearInfo.GetHandlerByKey("ToothCount") as IntUpgradeHandler;
+            IntUpgradeHandler handler = m_GearInfo.GetHandlerByKey(UpgradeKey.ToothCount) as IntUpgradeHandler;
             int toolCount = handler.effectValue;
 
             // Counted before the new teeth are created, so existing children are reused and only
@@ -174,7 +174,7 @@ namespace SydaTia.Game
             // Kills the running loop so that speed changes do not stack rotation tweens.
             transform.DOKill();
 
-            FloatUpgradeHandler handler = m_GearInfo.GetHandlerByKey("RotateSpeed") as FloatUpgradeHandler;
+            FloatUpgradeHandler handler = m_GearInfo.GetHandlerByKey(UpgradeKey.RotateSpeed) as FloatUpgradeHandler;
 
             //受效果数据影响：转一圈要多少时间
             float time = 60.0f / (handler.effectValue * TSingleton<SimulationValueControl>.S.gearRotateSpeed.value);
@@ -196,8 +196,8 @@ namespace SydaTia.Game
             {
                 return;
             }
-            m_GearInfo.GetHandlerByKey("ToothCount").On_ValueUpdateEvent -= OnToothCountUpdate;
-            m_GearInfo.GetHandlerByKey("RotateSpeed").On_ValueUpdateEvent -= OnRotateSpeedUpdate;
+            m_GearInfo.GetHandlerByKey(UpgradeKey.ToothCount).On_ValueUpdateEvent -= OnToothCountUpdate;
+            m_GearInfo.GetHandlerByKey(UpgradeKey.RotateSpeed).On_ValueUpdateEvent -= OnRotateSpeedUpdate;
             m_GearInfo.UnregisterBodyChangeEvent(UpdateSpriteRenderer);
             TSingleton<SimulationValueControl>.S.gearRotateSpeed.On_ValueUpdateEvent -= OnRotateSpeedUpdate;
         }

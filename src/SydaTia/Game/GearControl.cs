@@ -43,7 +43,7 @@ namespace SydaTia.Game
 
             m_Size = m_Top.position.y - m_Bottom.position.y;
 
-            UpgradeHandler handle = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("GearCount");
+            UpgradeHandler handle = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.GearCount);
             handle.On_ValueUpdateEvent += OnGearCountUpdate;
             // Sent after the gears exist, so the camera fits the full row right away.
             TSingleton<EventSystem>.S.Send(EventID.OnGearCountUpdate);
@@ -89,7 +89,7 @@ namespace SydaTia.Game
                 return;
             }
             TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnCameraSizeUpdate, AdjustGearRoot);
-            DataClassHandler<PlayerInfo>.data.GetHandlerByKey("GearCount").On_ValueUpdateEvent -= OnGearCountUpdate;
+            DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.GearCount).On_ValueUpdateEvent -= OnGearCountUpdate;
         }
 
         private void AdjustGearRoot(int v, params object[] param)

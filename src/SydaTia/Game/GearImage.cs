@@ -52,8 +52,8 @@ namespace SydaTia.Game
             UpdateTooth();
             UpdateRotateSpeed();
             info.RegisterBodyChangeEvent(UpdateImage);
-            info.GetHandlerByKey("ToothCount").On_ValueUpdateEvent += OnToothCountUpdate;
-            info.GetHandlerByKey("RotateSpeed").On_ValueUpdateEvent += OnRotateSpeedUpdate;
+            info.GetHandlerByKey(UpgradeKey.ToothCount).On_ValueUpdateEvent += OnToothCountUpdate;
+            info.GetHandlerByKey(UpgradeKey.RotateSpeed).On_ValueUpdateEvent += OnRotateSpeedUpdate;
         }
 
         public void UnBindEvent()
@@ -63,8 +63,8 @@ namespace SydaTia.Game
                 return;
             }
 
-            m_GearInfo.GetHandlerByKey("ToothCount").On_ValueUpdateEvent -= OnToothCountUpdate;
-            m_GearInfo.GetHandlerByKey("RotateSpeed").On_ValueUpdateEvent -= OnRotateSpeedUpdate;
+            m_GearInfo.GetHandlerByKey(UpgradeKey.ToothCount).On_ValueUpdateEvent -= OnToothCountUpdate;
+            m_GearInfo.GetHandlerByKey(UpgradeKey.RotateSpeed).On_ValueUpdateEvent -= OnRotateSpeedUpdate;
             m_GearInfo.UnregisterBodyChangeEvent(UpdateImage);
             m_ToothLoader.Recycle2Cache();
             m_ToothLoader = null;
@@ -120,7 +120,7 @@ namespace SydaTia.Game
                     Destroy(m_ToothRoot.GetChild(c).gameObject);
                 }
             }
-            IntUpgradeHandler toothCountHandler = m_GearInfo.GetHandlerByKey("ToothCount") as IntUpgradeHandler;
+            IntUpgradeHandler toothCountHandler = m_GearInfo.GetHandlerByKey(UpgradeKey.ToothCount) as IntUpgradeHandler;
             int toothCount = toothCountHandler.effectValue;
             var currentCount = m_ToothRoot.childCount;
 
@@ -156,7 +156,7 @@ namespace SydaTia.Game
             this.transform.DOKill();
 
             // time of rotate 360'
-            FloatUpgradeHandler speedHander = m_GearInfo.GetHandlerByKey("RotateSpeed") as FloatUpgradeHandler;
+            FloatUpgradeHandler speedHander = m_GearInfo.GetHandlerByKey(UpgradeKey.RotateSpeed) as FloatUpgradeHandler;
             // Seconds per full turn = 60 / (speed × global multiplier). Example: speed 2 with
             // multiplier 1 gives 30 s, i.e. 2 turns per minute.
             float time = 60/(speedHander.effectValue*TSingleton<SimulationValueControl>.S.gearRotateSpeed.value);

@@ -21,7 +21,7 @@ namespace SydaTia.Game
 
         protected override void OnPanelOpen(params object[] args)
         {
-            DataClassHandler<PlayerInfo>.data.GetHandlerByKey("GearCount").ProcessClickAction(true);
+            DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.GearCount).ProcessClickAction(true);
             // Assumes the newly added gear is the last in the list, and that the list is
             // non-empty.
             m_GearInfo = DataClassHandler<PlayerInfo>.data.GetGearInfoList()[DataClassHandler<PlayerInfo>.data.GetGearInfoList().Count - 1];

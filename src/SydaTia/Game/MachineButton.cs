@@ -36,7 +36,7 @@ namespace SydaTia.Game
             m_NormalImage.sprite = panel.FindSprite("ui-button-2");
             // The handler is fetched in both modes, because Update tracks its isActionAble for the
             // unlock sprite.
-            m_Handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("GearCount");
+            m_Handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.GearCount);
             // In the unlock slot, info is dropped and m_Index keeps its previous value.
             if (isNull)
             {

@@ -27,7 +27,7 @@ namespace SydaTia.Game
             // Allocate can return null, and ShowCollectorText then skips the popup.
             m_GoldTextPool = TMonoSingleton<GameObjectPoolMgr>.S.CreatePool("GoldFlyText", m_GoldFlyHandler.gameObject, 100, 8);
             m_GoldTextPool.maxCreateCount = 20;
-            m_Handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey("StarPrice")
+            m_Handler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(UpgradeKey.StarPrice)
                 as IntUpgradeHandler;
 
             // The display price is recomputed when either the StarPrice handler or the simulated
