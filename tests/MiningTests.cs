@@ -15,7 +15,7 @@ namespace SydaTia.Game.Tests
             Player.Run(60);
 
             Assert.True(TestGame.player.GetGoldCount() > 100);
-            Assert.True(TestGame.player.GetCurrrentExp() > 0);
+            Assert.True(TestGame.player.GetCurrentExp() > 0);
             Assert.Equal(TestGame.player.GetTotalDestoryCount(), TestGame.Label("HomePanel/m_TotalDestoryCount"));
             Assert.Equal(errors, Log.errors.Count);
         }
@@ -31,7 +31,7 @@ namespace SydaTia.Game.Tests
             StoneControl.S.AddStone(2, new Vector3(0, 5, 0));
             levelUpRoot.GetChild(before).GetComponent<Stone>().ApplyDamage(3);
 
-            Assert.Equal(1 / 40.0, TestGame.player.GetCurrrentExp(), 4);
+            Assert.Equal(1 / 40.0, TestGame.player.GetCurrentExp(), 4);
             Assert.Equal("1", TestGame.player.GetTotalDestoryCount());
             Assert.Equal(before + 2, levelUpRoot.childCount);
             levelUpRoot.GetChild(before).GetComponent<Stone>().ApplyDamage(3);

@@ -145,7 +145,7 @@ namespace SydaTia.Game.Tests
             Assert.Equal(3, TestGame.World("GearRoot").childCount);
             Assert.Equal(8, TestGame.World("GearRoot/1").childCount);
             Assert.Equal("gear-2", TestGame.World("GearRoot/1").GetComponent<SpriteRenderer>().sprite.name);
-            Assert.Equal(1 / 40.0, TestGame.player.GetCurrrentExp(), 4);
+            Assert.Equal(1 / 40.0, TestGame.player.GetCurrentExp(), 4);
             Assert.Equal("3", TestGame.player.GetTotalDestoryCount());
             Assert.Equal(2, TestGame.player.GetAdCount());
             Assert.Equal(2, TestGame.player.GetDiamondCount());

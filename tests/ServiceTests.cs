@@ -70,13 +70,13 @@ namespace SydaTia.Game.Tests
         {
             Color[] colors = { new Color(0, 0, 0, 0), new Color(1, 0, 0, 1), new Color(1, 1, 0, 1), new Color(0, 1, 1, 1), new Color(1, 1, 1, 1) };
 
-            Color mid = ColorGradientHelper.CalcualteColor(colors, 0.6f);
+            Color mid = ColorGradientHelper.CalculateColor(colors, 0.6f);
             Assert.Equal(0.6f, mid.r, 4);
             Assert.Equal(1f, mid.g, 4);
             Assert.Equal(0.4f, mid.b, 4);
-            Assert.Equal(0f, ColorGradientHelper.CalcualteColor(colors, -1).a);
-            Assert.Equal(1f, ColorGradientHelper.CalcualteColor(colors, 2).b);
-            Assert.Equal(0.3f, ColorGradientHelper.CalcualteColor(new[] { new Color(0.3f, 0, 0, 1) }, 0.5f).r);
+            Assert.Equal(0f, ColorGradientHelper.CalculateColor(colors, -1).a);
+            Assert.Equal(1f, ColorGradientHelper.CalculateColor(colors, 2).b);
+            Assert.Equal(0.3f, ColorGradientHelper.CalculateColor(new[] { new Color(0.3f, 0, 0, 1) }, 0.5f).r);
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace SydaTia.Game
         private float m_SpaceX;
         private float m_SpaceY;
 
-        private float m_AsceptRatio;
+        private float m_AspectRatio;
         private float m_RightEdgeX;
         private float m_TopEdgeY;
         private float m_BottomEdgeY;
@@ -112,7 +112,7 @@ namespace SydaTia.Game
             float spx = (cr - 1) * m_SpaceX / 2;
             float spy = (cr - 1) * m_SpaceY / 2;
 
-            float rightEdgeV = cameraOrthographicSize / (m_AsceptRatio * 2);
+            float rightEdgeV = cameraOrthographicSize / (m_AspectRatio * 2);
 
             // A move that would show past the left or right marker is dropped whole rather than
             // clamped, so the camera stops short of the edge.
@@ -195,7 +195,7 @@ namespace SydaTia.Game
 
             // Orthographic size is half the visible height, so fitting a width w needs w / (2 *
             // aspect). Example: width 20 on a 16:9 screen gives 20 / 3.556 ≈ 5.62.
-            m_AsceptRatio = Screen.width * 1.0f / Screen.height;
+            m_AspectRatio = Screen.width * 1.0f / Screen.height;
             Vector3 lb = m_LeftBottom.position;
             Vector3 rt = m_RightTop.position;
             float width = rt.x - lb.x;
@@ -203,7 +203,7 @@ namespace SydaTia.Game
 
             Vector3 cameraPosition = m_GameplayCamera.transform.position;
 
-            float orthoSizeByAspect = width / (m_AsceptRatio * 2);
+            float orthoSizeByAspect = width / (m_AspectRatio * 2);
 
             // Raises the view centre above the bottom marker by a fraction of the fitted size, so
             // more of the screen shows above the gears.
@@ -253,15 +253,15 @@ namespace SydaTia.Game
 
         private void OnMaxOrthographicSizeChange()
         {
-            float horozialOffest = m_MaxiumCameraOrthographicSize * m_GameplayCamera.aspect;
-            m_RightEdgeX = m_BaseCameraPosition.x + horozialOffest;
+            float horizontalOffset = m_MaxiumCameraOrthographicSize * m_GameplayCamera.aspect;
+            m_RightEdgeX = m_BaseCameraPosition.x + horizontalOffset;
             m_BottomEdgeY = m_BaseCameraPosition.y - m_MaxiumCameraOrthographicSize / 2;
             m_TopEdgeY = m_BaseCameraPosition.y + m_MaxiumCameraOrthographicSize / 2;
         }
 
         private bool CheckIsOutTopEdge(Vector3 position)
         {
-            float v = cameraOrthographicSize / (m_AsceptRatio * 2);
+            float v = cameraOrthographicSize / (m_AspectRatio * 2);
 
             if (position.y + cameraOrthographicSize / 2 > m_TopEdgeY)
             {
@@ -273,7 +273,7 @@ namespace SydaTia.Game
 
         private bool CheckIsOutBottomEdge(Vector3 position)
         {
-            float v = cameraOrthographicSize / (m_AsceptRatio * 2);
+            float v = cameraOrthographicSize / (m_AspectRatio * 2);
 
             if (position.y - cameraOrthographicSize / 2 < m_BottomEdgeY)
             {
@@ -286,9 +286,9 @@ namespace SydaTia.Game
         private bool CheckIsOutRightEdge(Vector3 position)
         {
             // Half the visible width is orthographic size times aspect.
-            float horozialOffest = cameraOrthographicSize * m_GameplayCamera.aspect;
+            float horizontalOffset = cameraOrthographicSize * m_GameplayCamera.aspect;
 
-            if (position.x + horozialOffest > m_RightTop.position.x)
+            if (position.x + horizontalOffset > m_RightTop.position.x)
             {
                 return true;
             }
@@ -298,9 +298,9 @@ namespace SydaTia.Game
 
         private bool CheckIsOutLeftEdge(Vector3 position)
         {
-            float horozialOffest = cameraOrthographicSize * m_GameplayCamera.aspect;
+            float horizontalOffset = cameraOrthographicSize * m_GameplayCamera.aspect;
 
-            if (position.x - horozialOffest < m_LeftBottom.position.x)
+            if (position.x - horizontalOffset < m_LeftBottom.position.x)
             {
                 return true;
             }

@@ -20,7 +20,7 @@ namespace SydaTia.Game
         /// </summary>
         /// <param name="precent">0~1</param>
         /// <returns>Color</returns>
-        public static Color CalcualteColor(Color[] colors, float precent)
+        public static Color CalculateColor(Color[] colors, float precent)
         {
             // The colours are spread evenly, so n colours make n-1 segments. With 5 colours and
             // precent 0.6, each segment is 0.25 wide. startIndex is 2 and the blend is 60%

@@ -33,8 +33,8 @@ namespace SydaTia.Game
 
         public void PlayBallParticle(Vector3 position)
         {
-            GameObject goBallShowParticle = GameObjectPoolMgr.S.Allocate("BallParticle");
-            PlayParticleSystem(goBallShowParticle, position, m_EffectRoot);
+            GameObject goBallParticle = GameObjectPoolMgr.S.Allocate("BallParticle");
+            PlayParticleSystem(goBallParticle, position, m_EffectRoot);
         }
 
         public void PlayBallShow(Vector3 position)
@@ -51,13 +51,13 @@ namespace SydaTia.Game
 
             p.transform.position = position;  
 
-            var partcle = p.GetComponentsInChildren<ParticleSystem>();
-            for (var i=0;i<partcle.Length;i++)
+            var particles = p.GetComponentsInChildren<ParticleSystem>();
+            for (var i=0;i<particles.Length;i++)
             {
                 // Clear before Play so a reused pooled object starts without particles left from
                 // its last use.
-                partcle[i].Clear();
-                partcle[i].Play();
+                particles[i].Clear();
+                particles[i].Play();
             }     
         }
 
@@ -67,12 +67,12 @@ namespace SydaTia.Game
 
             p.transform.position = root.position;
 
-            var partcle = p.GetComponentsInChildren<ParticleSystem>();
+            var particles = p.GetComponentsInChildren<ParticleSystem>();
 
-            for (var i = 0; i < partcle.Length; i++)
+            for (var i = 0; i < particles.Length; i++)
             {
-                partcle[i].Clear();
-                partcle[i].Play();
+                particles[i].Clear();
+                particles[i].Play();
             }
         }
 

@@ -206,7 +206,7 @@ namespace SydaTia.Game
             SetDataDirty();
 		}   
 
-        public double GetCurrrentExp()
+        public double GetCurrentExp()
         {
             return m_Exp;
         }   

@@ -104,43 +104,43 @@ namespace SydaTia.Game
             }
 
             IntUpgradeHandler handler = m_GearInfo.GetHandlerByKey(UpgradeKey.ToothCount) as IntUpgradeHandler;
-            int toolCount = handler.effectValue;
+            int toothCount = handler.effectValue;
 
             // Counted before the new teeth are created, so existing children are reused and only
             // the missing ones are added. Extra teeth left from a higher count are not removed.
             int currentChild = transform.childCount;
 
             //受效果数据影响:齿个数直至21
-            if (toolCount >= 21)
+            if (toothCount >= 21)
             {
-                toolCount = 21;
+                toothCount = 21;
             }
 
             //创建齿
-            float unitDegree = 360f / toolCount;
+            float unitDegree = 360f / toothCount;
 
-            float toleRadium = gearRadium * 0.55f;
+            float toothRadium = gearRadium * 0.55f;
 
-            for (int i = 0; i < toolCount; i++)
+            for (int i = 0; i < toothCount; i++)
             {
-                Tooth tole;
+                Tooth tooth;
 
                 if(i >= currentChild)
                 {
                     GameObject gameObject = Instantiate(m_ToothPrefab, this.transform);
-                    tole = gameObject.GetComponent<Tooth>();
+                    tooth = gameObject.GetComponent<Tooth>();
                 }
                 else
                 {
-                    tole = transform.GetChild(i).GetComponent<Tooth>();
+                    tooth = transform.GetChild(i).GetComponent<Tooth>();
                 }
 
                 float degree = unitDegree * i * Mathf.Deg2Rad;
-                float unitX = Mathf.Cos(degree) * toleRadium;
-                float unitY = Mathf.Sin(degree) * toleRadium;
-                tole.transform.localPosition = new Vector3(unitX, unitY, 0);
+                float unitX = Mathf.Cos(degree) * toothRadium;
+                float unitY = Mathf.Sin(degree) * toothRadium;
+                tooth.transform.localPosition = new Vector3(unitX, unitY, 0);
                 // The -90 turns each tooth to point outward along its radius.
-                tole.transform.localRotation = Quaternion.Euler(0, 0, unitDegree * i - 90);
+                tooth.transform.localRotation = Quaternion.Euler(0, 0, unitDegree * i - 90);
             }
 
             OnToothIDUpdate();
@@ -215,11 +215,11 @@ namespace SydaTia.Game
         protected void OnToothIDUpdate()
         {
             int currentChild = transform.childCount;
-            Sprite toelSprite = m_SpriteLoader.LoadSync(TDSkinTable.GetData(m_GearInfo.m_BodyId).toothIcon) as Sprite;
+            Sprite toothSprite = m_SpriteLoader.LoadSync(TDSkinTable.GetData(m_GearInfo.m_BodyId).toothIcon) as Sprite;
 
             for (int i = 0; i < currentChild; i++)
             {
-                transform.GetChild(i).GetComponent<SpriteRenderer>().sprite = toelSprite;
+                transform.GetChild(i).GetComponent<SpriteRenderer>().sprite = toothSprite;
             }
         }
 

@@ -58,8 +58,8 @@ namespace SydaTia.Game
 
             // Only the gears beyond the current child count are created, so the list is assumed to
             // only grow in order.
-            int currrrentGear = m_GearRoot.childCount;
-            for (int i = currrrentGear; i < gearList.Count;i++)
+            int currentGear = m_GearRoot.childCount;
+            for (int i = currentGear; i < gearList.Count;i++)
             {
                 AddNewGear(gearList[i], i);
             }

@@ -156,10 +156,10 @@ namespace SydaTia.Game
             this.transform.DOKill();
 
             // time of rotate 360'
-            FloatUpgradeHandler speedHander = m_GearInfo.GetHandlerByKey(UpgradeKey.RotateSpeed) as FloatUpgradeHandler;
+            FloatUpgradeHandler speedHandler = m_GearInfo.GetHandlerByKey(UpgradeKey.RotateSpeed) as FloatUpgradeHandler;
             // Seconds per full turn = 60 / (speed × global multiplier). Example: speed 2 with
             // multiplier 1 gives 30 s, i.e. 2 turns per minute.
-            float time = 60/(speedHander.effectValue*TSingleton<SimulationValueControl>.S.gearRotateSpeed.value);
+            float time = 60/(speedHandler.effectValue*TSingleton<SimulationValueControl>.S.gearRotateSpeed.value);
             float rotate = 360f;
             // Even indices turn one way and odd indices the other, so neighbouring gears
             // counter-rotate.

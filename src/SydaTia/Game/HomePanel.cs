@@ -300,15 +300,15 @@ namespace SydaTia.Game
 
             // Current exp is a 0–1 fraction used directly as fillAmount. Example: 0.4 with a need
             // of 500 shows "200/500".
-            if (m_ExpImage.fillAmount != (float)DataClassHandler<PlayerInfo>.data.GetCurrrentExp())
+            if (m_ExpImage.fillAmount != (float)DataClassHandler<PlayerInfo>.data.GetCurrentExp())
             {
-                m_ExpCount.text = (long)(DataClassHandler<PlayerInfo>.data.GetCurrrentExp() * DataClassHandler<PlayerInfo>.data.GetUnlockNeedCount()) + "/" + DataClassHandler<PlayerInfo>.data.GetUnlockNeedCount();
-                m_ExpImage.fillAmount = (float)DataClassHandler<PlayerInfo>.data.GetCurrrentExp();
+                m_ExpCount.text = (long)(DataClassHandler<PlayerInfo>.data.GetCurrentExp() * DataClassHandler<PlayerInfo>.data.GetUnlockNeedCount()) + "/" + DataClassHandler<PlayerInfo>.data.GetUnlockNeedCount();
+                m_ExpImage.fillAmount = (float)DataClassHandler<PlayerInfo>.data.GetCurrentExp();
             }
 
             // Exactly 1 means full. This shows and enables the level-up button and forces the
             // label to need/need.
-            if (DataClassHandler<PlayerInfo>.data.GetCurrrentExp() == 1)
+            if (DataClassHandler<PlayerInfo>.data.GetCurrentExp() == 1)
             {
                 if (!m_LevelUpBg.gameObject.activeInHierarchy)
                 {

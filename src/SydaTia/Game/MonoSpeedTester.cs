@@ -23,7 +23,7 @@ namespace SydaTia.Game
 
         private void Start()
         {
-            TestGetComponment();
+            TestGetComponent();
             TestFind();
         }
 
@@ -36,7 +36,7 @@ namespace SydaTia.Game
             m_StarMap.Add(gameObject.GetInstanceID(), star);
         }
 
-        protected void TestGetComponment()
+        protected void TestGetComponent()
         {
             TimeDebugger.S.Begin("GetComponment");
 

@@ -43,7 +43,7 @@ namespace SydaTia.Game
                 case 2:
                     // A large stone gives two stones of state 1, plus experience and a destroy
                     // count.
-                    Sqlit2Small(2);
+                    Split2Small(2);
                     DataClassHandler<PlayerInfo>.data.AddExp();
                     DataClassHandler<PlayerInfo>.data.AddDestoryCount(1);
                     EffectControl.S.PlayBallShow(transform.position);
@@ -55,7 +55,7 @@ namespace SydaTia.Game
             GameObjectPoolMgr.S.Recycle(this.gameObject);
         }
 
-        protected void Sqlit2Small(int count)
+        protected void Split2Small(int count)
         {
             if(count == 1)
             {

@@ -29,7 +29,7 @@ namespace SydaTia.Game
         public Text skillTimeLabel;
 
         protected UpgradeHandler m_Handler = null;
-        protected ButtonUpdater m_Updeter = null;
+        protected ButtonUpdater m_Updater = null;
         protected UpgradeButtonHolderPanel m_HolderPanel = null;
 
         protected bool m_IsActionAble = false;
@@ -63,7 +63,7 @@ namespace SydaTia.Game
 
             // The updater is picked only after binding, then UpdateUI(0) draws the button once
             // with the new handler.
-            m_Updeter = ButtonUpdater.GetUpdater(handler.data.buttonUpdater);
+            m_Updater = ButtonUpdater.GetUpdater(handler.data.buttonUpdater);
             UpdateUI(0); 
         }
 
@@ -105,7 +105,7 @@ namespace SydaTia.Game
         /// </summary>
         protected void UpdateUI(int key, params object[] param)
         {
-            if (m_Updeter == null)
+            if (m_Updater == null)
             {
                 return;
             }
@@ -115,7 +115,7 @@ namespace SydaTia.Game
             actionButton.gameObject.SetActive(false);
             skillActionButton.gameObject.SetActive(false);
 
-            m_Updeter.UpdateButtonUI(this, m_Handler);
+            m_Updater.UpdateButtonUI(this, m_Handler);
             m_IsActionAble = m_Handler.isActionAble;
         }
 
@@ -136,7 +136,7 @@ namespace SydaTia.Game
         {
             if (m_Handler != null && m_IsActionAble != m_Handler.isActionAble)
             {
-                m_Updeter.UpdateButtonUI(this, m_Handler);
+                m_Updater.UpdateButtonUI(this, m_Handler);
                 m_IsActionAble = m_Handler.isActionAble;
             }
         }
@@ -181,17 +181,17 @@ namespace SydaTia.Game
 
         protected void OnHandlerActionStateUpdate()
         {
-            m_Updeter.UpdateButtonUI(this, m_Handler);
+            m_Updater.UpdateButtonUI(this, m_Handler);
         }
 
         protected void OnHandlerPriceUpdate()
         {
-            m_Updeter.UpdateButtonUI(this, m_Handler);
+            m_Updater.UpdateButtonUI(this, m_Handler);
         }
 
         protected void OnHandlerEffectValueUpdate()
         {
-            m_Updeter.UpdateButtonUI(this, m_Handler);
+            m_Updater.UpdateButtonUI(this, m_Handler);
         }
 
         /// <summary>
