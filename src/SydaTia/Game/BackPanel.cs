@@ -81,8 +81,7 @@ namespace SydaTia.Game
         /// </summary>
         private void RunLabel(int v)
         {
-            long count = m_BackGetcount;
-            m_GetCountLabel.text = "$" + BigIntHelper.Convert2CurrencyFormat(((long)(count * (0.025f * v))).ToString(), 3);
+            m_GetCountLabel.text = "$" + BigIntHelper.Convert2CurrencyFormat(((long)(m_BackGetcount * (0.025f * v))).ToString(), 3);
         }
 
         void UpdateUI()

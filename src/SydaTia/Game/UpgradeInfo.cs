@@ -153,7 +153,7 @@ namespace SydaTia.Game
 			// 100 * 1.15^2 = 132.25, truncated to 132.
 			m_Price = (long)((UnityEngine.Mathf.Pow(m_Data.priceFactorLevel1 / 100f, m_ItemLevel - 1)) * m_Data.initPrice);   
         
-			m_DisplayPriceValue = m_DisplayPriceValueCurrency =  BigIntToShortHelper.BigToShortString((BigInteger)m_Price);
+			m_DisplayPriceValue = m_DisplayPriceValueCurrency =  BigIntToShortHelper.BigToShortString(m_Price);
 		} 
 	}
 }

@@ -130,7 +130,7 @@ namespace SydaTia.Game
             {
                 m_ButtonStateImage.sprite = m_Panel.FindSprite("ui-button-1");
             }
-            m_PriceLabel.text = BigIntToShortHelper.BigToShortString((BigInteger)m_Handler.info.GetPrice());
+            m_PriceLabel.text = BigIntToShortHelper.BigToShortString(m_Handler.info.GetPrice());
             m_ShowValueLabel.text = m_Handler.GetDisplayEffectValue(true) + TDLanguageTable.Get(m_Handler.data.unitDisplay);
         }
     }

@@ -80,7 +80,7 @@ namespace SydaTia.Game
         {
             if (TSingleton<SimulationValueControl>.S.starPrice.value > 1)
             {
-                m_DisplayPriceString = ((long)m_Handler.effectValue).ToString()+" X "+ TSingleton<SimulationValueControl>.S.starPrice.value;
+                m_DisplayPriceString = m_Handler.effectValue.ToString()+" X "+ TSingleton<SimulationValueControl>.S.starPrice.value;
                 m_DisplayPriceValue = (long)(m_Handler.effectValue * TSingleton<SimulationValueControl>.S.starPrice.value);
                 m_DisplayPriceBool = true;
             }
